@@ -1,0 +1,29 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+using NLog;
+using Common;
+using Common.Utils;
+using Common.Controls;
+using Common.Models;
+using DataAccess;
+using OperationCenter.ViewModel;
+
+namespace OperationCenter.View.OrderManagement
+{
+    /// <summary>
+    /// OrderManagementPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class OrderManagementPage : Page
+    {
+        /// <summary>
+        /// Code-behind for the order list page; the column setting button and the grid "dg" come
+        /// from the XAML.
+        /// </summary>
+        public OrderManagementPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
