@@ -112,7 +112,7 @@ namespace Common.Export
                         else
                         {
                             // DateTime-typed columns fall through to here and are written as text.
-                            cell.SetCellType(CellType.Unknown);
+                            cell.SetCellType(CellType.String);
                             cell.SetCellValue(Convert.ToString(value));
                         }
                         cell.CellStyle = dateStyles[j];

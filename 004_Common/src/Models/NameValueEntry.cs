@@ -1,0 +1,9 @@
+namespace Common.Models
+{
+    public class NameValueEntry<T>
+    {
+        public string Name { get; set; }
+
+        public T Value { get; set; }
+    }
+}
