@@ -19,11 +19,11 @@ namespace Common.Ext
      "Enable", typeof(bool), typeof(Shortcut), new FrameworkPropertyMetadata(false,
               new PropertyChangedCallback(OnChanged)
           ));
-        public static string GetEnable(DependencyObject obj)
+        public static bool GetEnable(DependencyObject obj)
         {
-            return (string)obj.GetValue(EnableProperty);
+            return (bool)obj.GetValue(EnableProperty);
         }
-        public static void SetEnable(DependencyObject obj, string value)
+        public static void SetEnable(DependencyObject obj, bool value)
         {
             obj.SetValue(EnableProperty, value);
         }
