@@ -21,13 +21,13 @@ namespace Tests
         public string Body { get; private set; }
         public WebHeaderCollection Headers { get; private set; }
 
-        public LoopbackServer(int status, string reply)
+        public LoopbackServer(int status, string reply) : this(status, reply, $"http://localhost:{FreePort()}")
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            BaseUrl = $"http://localhost:{port}";
+        }
+
+        public LoopbackServer(int status, string reply, string baseUrl)
+        {
+            BaseUrl = baseUrl;
             _listener.Prefixes.Add(BaseUrl + "/");
             _listener.Start();
             _serving = Task.Run(() =>
@@ -44,6 +44,15 @@ namespace Tests
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             });
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public void Dispose()

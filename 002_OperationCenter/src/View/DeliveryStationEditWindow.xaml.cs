@@ -7,7 +7,6 @@ using Common;
 using Common.Utils;
 using Common.Controls;
 using Common.Models;
-using DataAccess;
 using OperationCenter.ViewModel;
 using OperationCenter.Models;
 
@@ -20,12 +19,20 @@ namespace OperationCenter.View
     public partial class DeliveryStationEditWindow : Window
     {
         /// <summary>
-        /// Code-behind for the station edit window; the XAML declares only an empty grid, so no
-        /// named elements exist here.
+        /// Code-behind for the station edit window; the XAML holds the station form and creates its
+        /// DeliveryStationEditViewModel.
         /// </summary>
         public DeliveryStationEditWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The list sets StationID and OperationType before ShowDialog, so the station loads here.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DeliveryStationEditViewModel).QueryCommand.Execute(null);
         }
     }
 }

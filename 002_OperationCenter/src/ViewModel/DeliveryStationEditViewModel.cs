@@ -1,5 +1,4 @@
 using Common;
-using DataAccess;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using Newtonsoft.Json;
@@ -7,7 +6,6 @@ using OperationCenter.Data;
 using OperationCenter.Models;
 using OperationCenter.Models.Platform;
 using OperationCenter.View;
-using Platform;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Common;
 using Common.Utils;
 using Common.Controls;
 using Common.Models;
-using DataAccess;
 using OperationCenter.ViewModel;
 
 namespace OperationCenter.View.OrderManagement

@@ -14,7 +14,6 @@ using NLog;
 using Common;
 using Common.Utils;
 using Common.Models;
-using DataAccess;
 
 using Newtonsoft.Json;
 
