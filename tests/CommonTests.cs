@@ -52,6 +52,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ConvertKeepsNullAndConvertsToTheUnderlyingTypeOfANullable()
+        {
+            Assert.Null(Common.Utils.Converter.Convert<int?>(null));
+            Assert.Null(Common.Utils.Converter.Convert<string>(null));
+            Assert.Equal(5, Common.Utils.Converter.Convert<int?>(5L));
+            Assert.Equal(DBNull.Value, Common.Utils.Converter.Convert(null, typeof(DateTime)));
+        }
+
+        [Fact]
         public void ColumnsSortByDisplayIndex()
         {
             var columns = new List<Column>
