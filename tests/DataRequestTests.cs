@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Net;
 using Common;
 using Xunit;
@@ -56,9 +57,10 @@ namespace Tests
             {
                 DataTable table = new DataRequest(server.BaseUrl).QueryForDataTable("/q", "{}", new DataColumn("IsSelected", typeof(bool)), true);
 
-                Assert.Equal(new[] { "S", "I", "L", "D", "T", "X", "IsSelected" }, ColumnNames(table));
+                var columns = table.Columns.Cast<DataColumn>();
+                Assert.Equal(new[] { "S", "I", "L", "D", "T", "X", "IsSelected" }, columns.Select(c => c.ColumnName));
                 Assert.Equal(new[] { typeof(short), typeof(int), typeof(long), typeof(decimal), typeof(DateTime), typeof(string), typeof(bool) },
-                    ColumnTypes(table));
+                    columns.Select(c => c.DataType));
                 DataRow row = table.Rows[0];
                 Assert.Equal((short)1, row["S"]);
                 Assert.Equal(4.5m, row["D"]);
@@ -66,20 +68,6 @@ namespace Tests
                 Assert.Equal("u", row["X"]);
                 Assert.Equal(DBNull.Value, table.Rows[1]["T"]);
             }
-        }
-
-        private static string[] ColumnNames(DataTable table)
-        {
-            var names = new string[table.Columns.Count];
-            for (int i = 0; i < names.Length; i++) names[i] = table.Columns[i].ColumnName;
-            return names;
-        }
-
-        private static Type[] ColumnTypes(DataTable table)
-        {
-            var types = new Type[table.Columns.Count];
-            for (int i = 0; i < types.Length; i++) types[i] = table.Columns[i].DataType;
-            return types;
         }
     }
 }
