@@ -205,9 +205,8 @@ namespace OperationCenter.ViewModel
         /// </summary>
         private void Update(string type)
         {
-            // SelectStationRow is dereferenced directly, so with no row selected this throws
-            // instead of returning.
-            if (SelectStationRow.Id == null)
+            // With no row selected there is nothing to open.
+            if (SelectStationRow?.Id == null)
             {
                 return;
             }
@@ -229,7 +228,7 @@ namespace OperationCenter.ViewModel
         {
             try
             {
-                if (SelectStationRow.Id == null)
+                if (SelectStationRow?.Id == null)
                 {
                     return;
                 }
