@@ -136,12 +136,14 @@ namespace DmsServer
                 string startTime = (string)request["startTime"];
                 if (!string.IsNullOrEmpty(startTime))
                 {
-                    found = found.Where(s => Time(s) >= DateTime.Parse(startTime));
+                    DateTime start = DateTime.Parse(startTime);
+                    found = found.Where(s => Time(s) >= start);
                 }
                 string endTime = (string)request["endTime"];
                 if (!string.IsNullOrEmpty(endTime))
                 {
-                    found = found.Where(s => Time(s) < DateTime.Parse(endTime).AddDays(1));
+                    DateTime end = DateTime.Parse(endTime).AddDays(1);
+                    found = found.Where(s => Time(s) < end);
                 }
             }
             int offset = (int?)request["offset"] ?? 1;
