@@ -45,6 +45,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ToExcelLeavesDatabaseNullsEmptyWritesCurrencyAsTwoDecimalNumbersAndTakesABareFileName()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Count", typeof(int));
+            table.Columns.Add("Amount", typeof(decimal));
+            table.Rows.Add(DBNull.Value, 3.5m);
+            var grid = new ExcelGrid { ItemSource = table };
+            grid.Columns.Add(new ExcelGridNumberColumn("数量", "Count"));
+            grid.Columns.Add(new ExcelGridCurrencyColumn("金额", "Amount"));
+            string path = Guid.NewGuid().ToString("N") + ".xlsx";
+            try
+            {
+                grid.ToExcel(path);
+
+                using (var stream = File.OpenRead(path))
+                {
+                    IRow row = new XSSFWorkbook(stream).GetSheetAt(0).GetRow(1);
+                    Assert.Equal(CellType.Blank, row.GetCell(0).CellType);
+                    Assert.Equal(CellType.Numeric, row.GetCell(1).CellType);
+                    Assert.Equal(3.5, row.GetCell(1).NumericCellValue);
+                    Assert.Equal("0.00", row.GetCell(1).CellStyle.GetDataFormatString());
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void ToCamelCaseJoinsUnderscoredWordsAndOtherwiseRaisesOnlyTheFirstLetter()
         {
             Assert.Equal("UserName", PropertyUtils.ToCamelCase("USER_NAME"));

@@ -49,7 +49,9 @@ namespace Common
 
             DataTable dataTable = new DataTable();
 
-            JSONTable jsonTable = result.Data;
+            JSONTable jsonTable = result?.Data;
+            // An error reply carries no table; its message is what the caller gets.
+            if (jsonTable == null) throw new Exception(result?.Message);
             // Server column metadata comes first, so server column i maps to DataTable column i
             // when rows are filled below.
             foreach (ColumnMeta meta in jsonTable.ColumnMeta)
@@ -119,6 +121,7 @@ namespace Common
             logBuilder.AppendLine("```");
             logBuilder.AppendLine($"{dataTable?.Rows.Count} 条");
             logBuilder.AppendLine("```");
+            Logger.Debug(logBuilder);
             return dataTable;
         }
 

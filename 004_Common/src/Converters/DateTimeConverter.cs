@@ -59,7 +59,7 @@ namespace Common.Converters
                 // Parsing uses the same format as display. A value that fails to parse becomes
                 // DBNull.Value.
                 convertProvider.FullDateTimePattern = string.IsNullOrWhiteSpace(parameter as string) ? DefaultFormat : parameter as string;
-                return Convert.ToDateTime(value, convertProvider);
+                return DateTime.ParseExact(value as string, convertProvider.FullDateTimePattern, convertProvider);
             }
             catch (Exception)
             {

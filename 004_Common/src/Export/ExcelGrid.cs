@@ -70,6 +70,10 @@ namespace Common.Export
                 font.Boldweight = (short)FontBoldWeight.Bold;
                 style.SetFont(font);
                 row.Cells[i].CellStyle = style;
+                // Body cells of this column get the body style, with the column's Format if any.
+                dateStyles[i] = CreateStyle(workbook);
+                if (Columns[i].Format != null)
+                    dateStyles[i].DataFormat = format.GetFormat(Columns[i].Format);
             }
             //写数据
             if (ItemSource != null)
@@ -85,10 +89,10 @@ namespace Common.Export
                         var itemIndex = ItemSource.Rows[i];
                         object value = null;
                         // Throws if the DataTable has no column named DisplayMemberPath. A null
-                        // value leaves the created cell empty.
+                        // or database null value leaves the created cell empty.
                         value = itemIndex[Columns[j].DisplayMemberPath];
 
-                        if (value == null)
+                        if (value == null || value == DBNull.Value)
                             continue;
                         if (Columns[j].Converter != null)
                         {
@@ -120,7 +124,7 @@ namespace Common.Export
                     //报告进度
                     var step = ItemSource.Rows.Count / 100;
                     var value1 = i + 1;
-                    if (step > 0 && value1 % step == 0)
+                    if (step == 0 || value1 % step == 0)
                     {
                         progressChange?.Invoke((decimal)value1 / (decimal)ItemSource.Rows.Count);
                     }
@@ -139,7 +143,7 @@ namespace Common.Export
                 var data = ms.ToArray();
                 //写入文件
                 var dir = Path.GetDirectoryName(path);
-                if (!Directory.Exists(dir))
+                if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 {
                     Directory.CreateDirectory(dir);
                 }

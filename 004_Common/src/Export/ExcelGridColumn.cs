@@ -28,12 +28,14 @@ namespace Common.Export
         public ExcelGridConverter Converter { get; set; }
         public string Format { get; set; }
         /// <summary>
-        /// Never returns 0. A higher DisplayIndex sorts first.
+        /// Returns 0 for an equal DisplayIndex. A higher DisplayIndex sorts first.
         /// </summary>
         public int CompareTo(object obj)
         {
             if (this.DisplayIndex > (obj as ExcelGridColumn).DisplayIndex)
                 return -1;
+            else if (this.DisplayIndex == (obj as ExcelGridColumn).DisplayIndex)
+                return 0;
             else
                 return 1;
         }
@@ -107,13 +109,13 @@ namespace Common.Export
     {
         public ExcelGridCurrencyColumn(string ColumnName, string DisplayMemberPath) : base(ColumnName, DisplayMemberPath)
         {
-            this.ColumnType = DataType.DateTime;
+            this.ColumnType = DataType.Number;
             this.Format = "0.00";
         }
 
         public ExcelGridCurrencyColumn(string ColumnName, string DisplayMemberPath, ExcelGridConverter Converter) : base(ColumnName, DisplayMemberPath)
         {
-            this.ColumnType = DataType.DateTime;
+            this.ColumnType = DataType.Number;
             this.Converter = Converter;
             this.Format = "0.00";
         }
