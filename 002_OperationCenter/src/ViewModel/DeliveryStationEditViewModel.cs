@@ -11,6 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -410,10 +411,9 @@ namespace OperationCenter.ViewModel
                         DeliveryStationCity = isNullConvert(deliveryStationDataTable[0].City);
                         DeliveryStationAddress = isNullConvert(deliveryStationDataTable[0].Addr);
                         // Coordinate is stored as "longitude,latitude", e.g. "116.40,39.90"; a
-                        // null value or one with no comma throws here and stops the remaining
-                        // fields from loading.
-                        Longitude = isNullConvert(deliveryStationDataTable[0].Coordinate.Split(',')[0]);
-                        Latitude = isNullConvert(deliveryStationDataTable[0].Coordinate.Split(',')[1]);
+                        // part that is missing loads as empty.
+                        Longitude = isNullConvert(deliveryStationDataTable[0].Coordinate?.Split(',')[0]);
+                        Latitude = isNullConvert(deliveryStationDataTable[0].Coordinate?.Split(',').ElementAtOrDefault(1));
                         DeliveryStationPostCode = isNullConvert(deliveryStationDataTable[0].Postcode);
                         ContactPerson = isNullConvert(deliveryStationDataTable[0].ContactPerson);
                         ContactPhone = isNullConvert(deliveryStationDataTable[0].ContactNumber);

@@ -253,8 +253,9 @@ namespace OperationCenter.ViewModel
         }
 
         /// <summary>
-        /// type "1" runs a fresh query for the first 50 rows; any other value doubles both Offset
-        /// and Limit before querying, e.g. 1/50 becomes 2/100.
+        /// type "1" runs a fresh query for the first 50 rows and resets Offset and Limit; any other
+        /// value moves Offset past the rows last asked for and doubles Limit, e.g. 1/50 becomes
+        /// 51/100.
         /// </summary>
         private void Query(string type)
         {
@@ -270,6 +271,8 @@ namespace OperationCenter.ViewModel
                     object query = new object();
                     if (type == "1")
                     {
+                        this.Offset = 1;
+                        this.Limit = 50;
                         query = new
                         {
                             code = DeliveryStationNumber == null ? "" : DeliveryStationNumber,
@@ -287,7 +290,7 @@ namespace OperationCenter.ViewModel
                     }
                     else
                     {
-                        this.Offset += this.Offset;
+                        this.Offset += this.Limit;
                         this.Limit += this.Limit;
                         query = new
                         {
@@ -360,6 +363,8 @@ namespace OperationCenter.ViewModel
                 worker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) =>
                 {
                     this.IsLoading = false;
+                    if (e.Error != null)
+                        MessageBox.Show(e.Error.Message);
                 };
 
                 worker.RunWorkerAsync();
@@ -367,7 +372,7 @@ namespace OperationCenter.ViewModel
             catch (Exception ex)
             {
                 // Only catches errors from setting up the worker; exceptions inside DoWork reach
-                // RunWorkerCompleted instead and are not shown.
+                // RunWorkerCompleted instead, which shows them.
                 MessageBox.Show(ex.Message);
             }
         }
